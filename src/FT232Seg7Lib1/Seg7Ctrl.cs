@@ -3,7 +3,7 @@ namespace FT232Seg7Lib1
     /// <summary>
     /// FT232のビットバングで7セグLEDを点灯させるコントローラー
     /// </summary>
-    class Seg7Ctrl
+    public class Seg7Ctrl
     {
         readonly FTD2XX_NET.FTDI ftdev;
 

@@ -3,7 +3,7 @@ namespace FT232Seg7Lib1
     /// <summary>
     /// 7segのビットと文字列に関するラッパー等
     /// </summary>
-    struct Segment
+    public struct Segment
     {
         /// <summary>
         /// 7segのbit定義
