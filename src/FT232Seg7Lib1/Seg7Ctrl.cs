@@ -86,7 +86,7 @@ namespace FT232Seg7Lib1
         public void SetPortBits(byte bits)
         {
             uint numWritten = 0;
-            byte[] data = { (byte)bits };
+            byte[] data = { bits };
             // Each call sends one byte, and in bit-bang mode that byte becomes the output level of
             // D0 to D7.
             var ret = ftdev.Write(data, 1, ref numWritten);

@@ -131,9 +131,7 @@ namespace FT232Seg7Lib1
             }
 
             string bits = DefNumber[num];
-            byte ret = BitStringToByte(bits);
-
-            return ret;
+            return BitStringToByte(bits);
         }
 
         /// <summary>
@@ -174,8 +172,7 @@ namespace FT232Seg7Lib1
                 }
             }
 
-            byte ret = BitStringToByte(bits);
-            return ret;
+            return BitStringToByte(bits);
         }
 
         /// <summary>

@@ -48,11 +48,11 @@ namespace ft232r7seg1
                 if (cki.Modifiers == ConsoleModifiers.Alt)
                 {
                     // alt + a～g が来ていれば
-                    if ((int)cki.Key >= (int)ConsoleKey.A && (int)cki.Key <= (int)ConsoleKey.G)
+                    if (cki.Key >= ConsoleKey.A && cki.Key <= ConsoleKey.G)
                     {
                         // ConsoleKey.A to G are consecutive, so the offset 0 to 6 picks SegA to
                         // SegG, and only one segment lights.
-                        segptn = Segment.SegAtoG[(int)cki.Key - (int)ConsoleKey.A];
+                        segptn = Segment.SegAtoG[cki.Key - ConsoleKey.A];
                         segled.PutSegPtn(segptn);
                     }
                 }
