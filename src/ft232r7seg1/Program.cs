@@ -109,7 +109,7 @@ namespace ft232r7seg1
                     // Queued bytes are purged first so that the final write of 0x00 leaves the
                     // display blank before the device closes.
                     segled.BufferClear();
-                    segled.SetPortBits(0x00);
+                    segled.SetPortBits(Segment.SegNull);
                 }
                 ftdev.Close();
                 Console.WriteLine("FT232 close");
