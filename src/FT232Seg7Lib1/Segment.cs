@@ -6,13 +6,11 @@ namespace FT232Seg7Lib1
     public struct Segment
     {
         /// <summary>
-        /// 7segのbit定義
+        /// 7segのbit定義<br />
+        /// Bit n of the port byte drives one segment pin, so each constant is a single bit and they
+        /// can be OR-ed together; SegA|SegB|SegC|SegF gives 0x27, the pattern for "7".
         /// </summary>
         public const byte SegA = 1;        // D0  ───  a
-        /// <summary>
-        /// Bit n of the port byte drives one segment pin, so each constant is a single bit and they
-        /// can be OR-ed together; SegA|SegB|SegC gives 7, the pattern for "7".
-        /// </summary>
         public const byte SegB = 2;        // D1 |    |b
         public const byte SegC = 4;        // D2  ───  g
         public const byte SegD = 8;        // D3 |    |c

@@ -80,8 +80,8 @@ namespace ft232r7seg1
                     // DP以外で入力があったら、DPは消灯する。
                     if (cc != '.')
                     {
-                        // Any other key also writes a fresh pattern without DP, and resetting the
-                        // flag keeps the next '.' press turning the point on.
+                        // A digit, letter or space writes a fresh pattern without DP, and resetting
+                        // the flag keeps the next '.' press turning the point on.
                         swDp = false;
                     }
                 }
@@ -122,13 +122,13 @@ namespace ft232r7seg1
         }
     }
 
+    /// <summary>
+    /// These values become the process exit status, so scripts can tell an open failure from an
+    /// initialization failure.
+    /// </summary>
     enum ExitCode
     {
         NormalTermination = 0,
-        /// <summary>
-        /// These values become the process exit status, so scripts can tell an open failure from an
-        /// initialization failure.
-        /// </summary>
         FT232_OpenError = 10,
         FT232_InitializeError = 11,
         FT232_Error = 12,
